@@ -25,154 +25,154 @@ namespace BinaryEx {
         public static uint ReadUInt24LE(this Stream data) {
             // Only the first 3 of the 8 scratch bytes are filled and decoded.
             byte[] scratch = EnsureScratch();
-            data.Read(scratch, 0, 3);
+            data.ReadExactly(scratch, 0, 3);
             return BinaryEx.ReadUInt24LE(scratch, 0);
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         [TargetedPatchingOptOut("Inline across assemplies")]
         public static uint ReadUInt24BE(this Stream data) {
             byte[] scratch = EnsureScratch();
-            data.Read(scratch, 0, 3);
+            data.ReadExactly(scratch, 0, 3);
             return BinaryEx.ReadUInt24BE(scratch, 0);
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         [TargetedPatchingOptOut("Inline across assemplies")]
         public static int ReadInt24LE(this Stream data) {
             byte[] scratch = EnsureScratch();
-            data.Read(scratch, 0, 3);
+            data.ReadExactly(scratch, 0, 3);
             return BinaryEx.ReadInt24LE(scratch, 0);
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         [TargetedPatchingOptOut("Inline across assemplies")]
         public static int ReadInt24BE(this Stream data) {
             byte[] scratch = EnsureScratch();
-            data.Read(scratch, 0, 3);
+            data.ReadExactly(scratch, 0, 3);
             return BinaryEx.ReadInt24BE(scratch, 0);
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         [TargetedPatchingOptOut("Inline across assemplies")]
         public static long ReadInt64LE(this Stream data) {
             byte[] scratch = EnsureScratch();
-            data.Read(scratch, 0, 8);
+            data.ReadExactly(scratch, 0, 8);
             return BinaryEx.ReadInt64LE(scratch, 0);
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         [TargetedPatchingOptOut("Inline across assemplies")]
         public static long ReadInt64BE(this Stream data) {
             byte[] scratch = EnsureScratch();
-            data.Read(scratch, 0, 8);
+            data.ReadExactly(scratch, 0, 8);
             return BinaryEx.ReadInt64BE(scratch, 0);
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         [TargetedPatchingOptOut("Inline across assemplies")]
         public static int ReadInt32LE(this Stream data) {
             byte[] scratch = EnsureScratch();
-            data.Read(scratch, 0, 4);
+            data.ReadExactly(scratch, 0, 4);
             return BinaryEx.ReadInt32LE(scratch, 0);
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         [TargetedPatchingOptOut("Inline across assemplies")]
         public static int ReadInt32BE(this Stream data) {
             byte[] scratch = EnsureScratch();
-            data.Read(scratch, 0, 4);
+            data.ReadExactly(scratch, 0, 4);
             return BinaryEx.ReadInt32BE(scratch, 0);
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         [TargetedPatchingOptOut("Inline across assemplies")]
         public static short ReadInt16LE(this Stream data) {
             byte[] scratch = EnsureScratch();
-            data.Read(scratch, 0, 2);
+            data.ReadExactly(scratch, 0, 2);
             return BinaryEx.ReadInt16LE(scratch, 0);
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         [TargetedPatchingOptOut("Inline across assemplies")]
         public static short ReadInt16BE(this Stream data) {
             byte[] scratch = EnsureScratch();
-            data.Read(scratch, 0, 2);
+            data.ReadExactly(scratch, 0, 2);
             return BinaryEx.ReadInt16BE(scratch, 0);
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         [TargetedPatchingOptOut("Inline across assemplies")]
         public static sbyte ReadSByte(this Stream data) {
             byte[] scratch = EnsureScratch();
-            data.Read(scratch, 0, 1);
+            data.ReadExactly(scratch, 0, 1);
             return BinaryEx.ReadSByte(scratch, 0);
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         [TargetedPatchingOptOut("Inline across assemplies")]
         public static ulong ReadUInt64LE(this Stream data) {
             byte[] scratch = EnsureScratch();
-            data.Read(scratch, 0, 8);
+            data.ReadExactly(scratch, 0, 8);
             return BinaryEx.ReadUInt64LE(scratch, 0);
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         [TargetedPatchingOptOut("Inline across assemplies")]
         public static ulong ReadUInt64BE(this Stream data) {
             byte[] scratch = EnsureScratch();
-            data.Read(scratch, 0, 8);
+            data.ReadExactly(scratch, 0, 8);
             return BinaryEx.ReadUInt64BE(scratch, 0);
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         [TargetedPatchingOptOut("Inline across assemplies")]
         public static uint ReadUInt32LE(this Stream data) {
             byte[] scratch = EnsureScratch();
-            data.Read(scratch, 0, 4);
+            data.ReadExactly(scratch, 0, 4);
             return BinaryEx.ReadUInt32LE(scratch, 0);
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         [TargetedPatchingOptOut("Inline across assemplies")]
         public static uint ReadUInt32BE(this Stream data) {
             byte[] scratch = EnsureScratch();
-            data.Read(scratch, 0, 4);
+            data.ReadExactly(scratch, 0, 4);
             return BinaryEx.ReadUInt32BE(scratch, 0);
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         [TargetedPatchingOptOut("Inline across assemplies")]
         public static ushort ReadUInt16LE(this Stream data) {
             byte[] scratch = EnsureScratch();
-            data.Read(scratch, 0, 2);
+            data.ReadExactly(scratch, 0, 2);
             return BinaryEx.ReadUInt16LE(scratch, 0);
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         [TargetedPatchingOptOut("Inline across assemplies")]
         public static ushort ReadUInt16BE(this Stream data) {
             byte[] scratch = EnsureScratch();
-            data.Read(scratch, 0, 2);
+            data.ReadExactly(scratch, 0, 2);
             return BinaryEx.ReadUInt16BE(scratch, 0);
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         [TargetedPatchingOptOut("Inline across assemplies")]
         public static float ReadFloatLE(this Stream data) {
             byte[] scratch = EnsureScratch();
-            data.Read(scratch, 0, 4);
+            data.ReadExactly(scratch, 0, 4);
             return BinaryEx.ReadFloatLE(scratch, 0);
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         [TargetedPatchingOptOut("Inline across assemplies")]
         public static float ReadFloatBE(this Stream data) {
             byte[] scratch = EnsureScratch();
-            data.Read(scratch, 0, 4);
+            data.ReadExactly(scratch, 0, 4);
             return BinaryEx.ReadFloatBE(scratch, 0);
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         [TargetedPatchingOptOut("Inline across assemplies")]
         public static double ReadDoubleLE(this Stream data) {
             byte[] scratch = EnsureScratch();
-            data.Read(scratch, 0, 8);
+            data.ReadExactly(scratch, 0, 8);
             return BinaryEx.ReadDoubleLE(scratch, 0);
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         [TargetedPatchingOptOut("Inline across assemplies")]
         public static double ReadDoubleBE(this Stream data) {
             byte[] scratch = EnsureScratch();
-            data.Read(scratch, 0, 8);
+            data.ReadExactly(scratch, 0, 8);
             return BinaryEx.ReadDoubleBE(scratch, 0);
         }
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         [TargetedPatchingOptOut("Inline across assemplies")]
         public static byte ReadByte(this Stream data) {
             byte[] scratch = EnsureScratch();
-            data.Read(scratch, 0, 1);
+            data.ReadExactly(scratch, 0, 1);
             return BinaryEx.ReadByte(scratch, 0);
         }
         /// <summary>

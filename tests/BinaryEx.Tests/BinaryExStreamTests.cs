@@ -45,6 +45,9 @@ namespace BinaryEx.Tests {
             Assert.Equal(-2, stream.ReadSByte());
             Assert.Equal(0x7F, BinaryExStream.ReadByte(stream));
             Assert.Equal(Sequence.Length, stream.Position);
+            // An ended stream gives no value made from earlier bytes.
+            Assert.Throws<EndOfStreamException>(() => stream.ReadSByte());
+            Assert.Throws<EndOfStreamException>(() => new MemoryStream(Sequence, 0, 7).ReadInt64LE());
         }
 
         [Fact]
